@@ -1,0 +1,23 @@
+#!/bin/bash
+# 新しいマシンの準備: 不足するパッケージ(mono-devel, xvfb, postgresql, 日本語フォント)を入れ、PostgreSQLとXvfb(:99)を起動し、
+# src/Db の schema.sql と data.sql からデータベース basv を作り直します。
+set -e
+cd "$(dirname "$0")"
+missing=""
+for package in mono-devel xvfb postgresql fonts-ipafont-gothic; do
+    dpkg -s $package > /dev/null 2>&1 || missing="$missing $package"
+done
+if [ -n "$missing" ]; then
+    apt-get update -qq
+    DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $missing > /dev/null
+fi
+service postgresql start > /dev/null
+until pg_isready -q -h localhost; do sleep 1; done
+pgrep -x Xvfb > /dev/null || (Xvfb :99 -screen 0 1280x1024x24 > /dev/null 2>&1 &)
+PGOPTIONS="-c client_min_messages=warning" su postgres -c "psql -q -v ON_ERROR_STOP=1" <<'SQL'
+drop database if exists basv;
+drop role if exists basv;
+create role basv login password 'basv';
+create database basv owner basv;
+SQL
+PGPASSWORD=basv psql -q -v ON_ERROR_STOP=1 -h localhost -U basv -d basv -f src/Db/schema.sql -f src/Db/data.sql
