@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Drawing;
 using System.Windows.Forms;
 using Xunit;
 
@@ -132,6 +133,20 @@ namespace torrelio
         public static Action<Form> answer(DialogResult result)
         {
             return form => form.DialogResult = result;
+        }
+
+        /// <summary>
+        /// 一覧を描画して、行の下端の罫線がcolumnのセルで消えている(次の行とまとめて描かれた)か
+        /// </summary>
+        public static bool merged(Form form, string column, int rowIndex)
+        {
+            BaseGrid list = grid(form);
+            using (Bitmap bitmap = new Bitmap(list.Width, list.Height))
+            {
+                list.DrawToBitmap(bitmap, new Rectangle(0, 0, list.Width, list.Height));
+                Rectangle cell = list.GetCellDisplayRectangle(list.Columns[column].Index, rowIndex, false);
+                return bitmap.GetPixel(cell.Right - 4, cell.Bottom - 1).ToArgb() != list.GridColor.ToArgb();
+            }
         }
     }
 }
