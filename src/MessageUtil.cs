@@ -13,8 +13,6 @@ namespace torrelio
             Hashtable values = new Hashtable();
             values["msg_id"] = msgId;
             ArrayList list = DbUtil.selectList("select msg_text, msg_btn from msg_mst where msg_id = @msg_id", values);
-            if (list.Count == 0)
-                return MessageBox.Show(msgId);
             Hashtable row = (Hashtable)list[0];
             return MessageBox.Show(DbUtil.getDbString(row["msg_text"]), msgId,
                 "OKCANCEL".Equals(row["msg_btn"]) ? MessageBoxButtons.OKCancel : MessageBoxButtons.OK);
