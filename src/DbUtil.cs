@@ -14,12 +14,15 @@ namespace torrelio
     /// </summary>
     public class DbUtil
     {
+        private static Configuration config = null;
+
         /// <summary>
-        /// App.config(BASV.exe.config)の設定値
+        /// App.config(BASV.exe.config)の設定値(ファイルは最初の1回だけ読みます)
         /// </summary>
         public static string getSetting(string key)
         {
-            Configuration config = ConfigurationManager.OpenExeConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BASV.exe"));
+            if (config == null)
+                config = ConfigurationManager.OpenExeConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BASV.exe"));
             KeyValueConfigurationElement element = config.AppSettings.Settings[key];
             return element == null ? "" : element.Value;
         }
