@@ -118,8 +118,8 @@ namespace torrelio
             combo.DropDownStyle = ComboBoxStyle.DropDownList;
             ArrayList items = new ArrayList();
             items.Add(new DictionaryEntry("", ""));
-            foreach (Hashtable row in DbUtil.selectList("select code, code || ' ' || name as name from code_mst where code_sybt = @code_sybt order by code", new Hashtable() { { "code_sybt", codeSybt } }))
-                items.Add(new DictionaryEntry(row["code"], row["name"]));
+            foreach (Hashtable row in CodeUtil.select(codeSybt, null))
+                items.Add(new DictionaryEntry(row["code"], row["code"] + " " + row["name"]));
             combo.DisplayMember = "Value";
             combo.ValueMember = "Key";
             combo.DataSource = items;

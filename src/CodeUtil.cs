@@ -9,7 +9,10 @@ namespace torrelio
     {
         private const string SQL = "select code, name from code_mst where code_sybt = @code_sybt and (@code is null or code = @code) order by code";
 
-        private static ArrayList select(string codeSybt, string code)
+        /// <summary>
+        /// コード種別の行(codeがnullなら全コード、コード順)
+        /// </summary>
+        internal static ArrayList select(string codeSybt, string code)
         {
             Hashtable values = new Hashtable();
             values["code_sybt"] = codeSybt;
