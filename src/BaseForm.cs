@@ -37,6 +37,48 @@ namespace torrelio
             return (Control)controls[id];
         }
 
+        /// <summary>
+        /// 項目の値(チェック・ラジオは"1"/"0"、コンボはコード、選択パネルは選ばれた値)
+        /// </summary>
+        public string getFieldString(string id)
+        {
+            Control control = getControl(id);
+            if (control is CheckBox)
+                return ((CheckBox)control).Checked ? "1" : "0";
+            if (control is RadioButton)
+                return ((RadioButton)control).Checked ? "1" : "0";
+            if (control is ComboBox)
+                return DbUtil.getDbString(((ComboBox)control).SelectedValue);
+            if (control is FlowLayoutPanel)
+            {
+                foreach (RadioButton radio in control.Controls)
+                {
+                    if (radio.Checked)
+                        return (string)radio.Tag;
+                }
+                return "";
+            }
+            return control.Text;
+        }
+
+        public void setFieldString(string id, string value)
+        {
+            Control control = getControl(id);
+            if (control is CheckBox)
+                ((CheckBox)control).Checked = "1".Equals(value);
+            else if (control is RadioButton)
+                ((RadioButton)control).Checked = "1".Equals(value);
+            else if (control is ComboBox)
+                ((ComboBox)control).SelectedValue = value;
+            else if (control is FlowLayoutPanel)
+            {
+                foreach (RadioButton radio in control.Controls)
+                    radio.Checked = value.Equals(radio.Tag);
+            }
+            else
+                control.Text = value;
+        }
+
         public void setVisible(string id, bool visible)
         {
             getControl(id).Visible = visible;

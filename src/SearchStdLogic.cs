@@ -81,41 +81,12 @@ namespace torrelio
 
         protected string getFieldString(string id)
         {
-            Control control = thisForm.getControl(id);
-            if (control is CheckBox)
-                return ((CheckBox)control).Checked ? "1" : "0";
-            if (control is RadioButton)
-                return ((RadioButton)control).Checked ? "1" : "0";
-            if (control is ComboBox)
-                return getNullString(((ComboBox)control).SelectedValue);
-            if (control is FlowLayoutPanel)
-            {
-                foreach (RadioButton radio in control.Controls)
-                {
-                    if (radio.Checked)
-                        return (string)radio.Tag;
-                }
-                return "";
-            }
-            return control.Text;
+            return thisForm.getFieldString(id);
         }
 
         protected void setFieldString(string id, string value)
         {
-            Control control = thisForm.getControl(id);
-            if (control is CheckBox)
-                ((CheckBox)control).Checked = "1".Equals(value);
-            else if (control is RadioButton)
-                ((RadioButton)control).Checked = "1".Equals(value);
-            else if (control is ComboBox)
-                ((ComboBox)control).SelectedValue = value;
-            else if (control is FlowLayoutPanel)
-            {
-                foreach (RadioButton radio in control.Controls)
-                    radio.Checked = value.Equals(radio.Tag);
-            }
-            else
-                control.Text = value;
+            thisForm.setFieldString(id, value);
         }
 
         protected void setFieldVisible(string id, bool visible)

@@ -53,15 +53,7 @@ namespace torrelio
 
         public static void set(Form form, string id, string value)
         {
-            Control control = ((BaseForm)form).getControl(id);
-            if (control is CheckBox)
-                ((CheckBox)control).Checked = value == "1";
-            else if (control is RadioButton)
-                ((RadioButton)control).Checked = value == "1";
-            else if (control is ComboBox)
-                ((ComboBox)control).SelectedValue = value;
-            else
-                control.Text = value;
+            ((BaseForm)form).setFieldString(id, value);
         }
 
         public static void click(Form form, string command)
