@@ -29,7 +29,8 @@ namespace torrelio
             setFieldVisible("rdo_hdcat", "1".Equals(CodeUtil.getName("99", "hdca-v0580")));
             setFieldVisible("rdo_hmcat", "1".Equals(CodeUtil.getName("99", "hmca-v0580")));
             int ym = -1;
-            int.TryParse(CodeUtil.getName("90", "v0580-yms"), out ym);
+            if (!int.TryParse(CodeUtil.getName("90", "v0580-yms"), out ym))
+                ym = -1;
             // The offset defaults to -1 when the "v0580-yms" code is missing or not an integer, so
             // the default period is the previous month; the first six characters give the year and
             // month, e.g. 20240315 with -1 gives 202402.

@@ -57,9 +57,9 @@ namespace torrelio
             setFieldVisible("chk_suryo", "1".Equals(CodeUtil.getName(ConstCls.CODESYBT_99, "sury-v0581")));
 
             int offsetYm = -1;
-            // Defaults to one month back; a non-numeric setting makes TryParse write 0, so the
-            // target month becomes the current month.
-            int.TryParse(CodeUtil.getName("90", "v0581-yms"), out offsetYm);
+            // Defaults to one month back when the setting is missing or not an integer.
+            if (!int.TryParse(CodeUtil.getName("90", "v0581-yms"), out offsetYm))
+                offsetYm = -1;
             // getAddMonth returns a yyyymmdd string here; only yyyymm is kept as the target month.
             string wkAsYm = getAddMonth(getNowDate(), offsetYm).Substring(0, 6);
 

@@ -26,6 +26,16 @@ namespace torrelio
             Assert.Equal(first.AddMonths(1).AddDays(-1).ToString("yyyyMMdd"), ((BaseForm)form).getControl("syori_ymd_to").Text);
             Assert.Equal("01", ((BaseForm)form).getControl("eig_cd").Text);
             Assert.True(((BaseForm)form).getControl("report").Visible);
+            // 月数の設定がなくても前月
+            exec("update code_mst set name = '' where code_sybt = '90' and code = 'v0580-yms'");
+            try
+            {
+                Assert.Equal(first.ToString("yyyyMMdd"), ((BaseForm)open("BASV0580")).getControl("syori_ymd_fr").Text);
+            }
+            finally
+            {
+                exec("update code_mst set name = '-1' where code_sybt = '90' and code = 'v0580-yms'");
+            }
         }
 
         [Fact]
