@@ -253,8 +253,12 @@ namespace torrelio
             rect.X -= 1;
             rect.Y -= 1;
 
-            e.Graphics.FillRectangle(new SolidBrush(e.CellStyle.BackColor), rect);
-            e.Graphics.DrawRectangle(new Pen(((DataGridView)oList).GridColor), rect);
+            using (SolidBrush brush = new SolidBrush(e.CellStyle.BackColor))
+            using (Pen pen = new Pen(((DataGridView)oList).GridColor))
+            {
+                e.Graphics.FillRectangle(brush, rect);
+                e.Graphics.DrawRectangle(pen, rect);
+            }
 
             TextFormatFlags flags = TextFormatFlags.Default;
 
