@@ -13,7 +13,8 @@ if [ -n "$missing" ]; then
 fi
 service postgresql start > /dev/null
 until pg_isready -q -h localhost; do sleep 1; done
-pgrep -x Xvfb > /dev/null || (Xvfb :99 -screen 0 1280x1024x24 > /dev/null 2>&1 &)
+pgrep -x Xvfb > /dev/null || (Xvfb :99 -screen 0 1280x1024x24 -noreset > /dev/null 2>&1 &)
+until [ -e /tmp/.X11-unix/X99 ]; do sleep 1; done
 PGOPTIONS="-c client_min_messages=warning" su postgres -c "psql -q -v ON_ERROR_STOP=1" <<'SQL'
 drop database if exists basv with (force);
 drop role if exists basv;
