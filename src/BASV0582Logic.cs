@@ -109,9 +109,9 @@ namespace torrelio
             string v0552Date = CodeUtil.getName("90", "v0552-ymds");
             if (string.IsNullOrEmpty(v0552Date) == false)
             {
-                // A non-numeric setting makes TryParse write 0, so the range then starts today
-                // rather than falling back to -30.
-                int.TryParse(v0552Date, out periodAdd);
+                // A non-numeric setting keeps the -30 default.
+                if (!int.TryParse(v0552Date, out periodAdd))
+                    periodAdd = -30;
             }
             setFieldString("syori_ymd_fr", getAddDate(nowDate, periodAdd));
             setFieldString("syori_ymd_to", nowDate);

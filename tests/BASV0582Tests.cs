@@ -41,6 +41,16 @@ namespace torrelio
             Assert.Equal(new ArrayList { "H01|S01|8.00", "H01|S01|20.00", "H01|S02|30.00", "H02|S01|35.00" }, rows(form, "hin_cd", "sir_cd", "zan_su"));
             Assert.Equal(new ArrayList { day(-20).Substring(4, 2) + "/" + day(-20).Substring(6), day(-10).Substring(4, 2) + "/" + day(-10).Substring(6),
                 day(-5).Substring(4, 2) + "/" + day(-5).Substring(6) }, headers(form));
+            // 日数の設定が数値でなくても30日前から
+            exec("update code_mst set name = 'x' where code_sybt = '90' and code = 'v0552-ymds'");
+            try
+            {
+                Assert.Equal(day(-30), ((BaseForm)open("BASV0582")).getControl("syori_ymd_fr").Text);
+            }
+            finally
+            {
+                exec("update code_mst set name = '-30' where code_sybt = '90' and code = 'v0552-ymds'");
+            }
         }
 
         [Fact]
