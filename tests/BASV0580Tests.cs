@@ -27,15 +27,7 @@ namespace torrelio
             Assert.Equal("01", ((BaseForm)form).getControl("eig_cd").Text);
             Assert.True(((BaseForm)form).getControl("report").Visible);
             // 月数の設定がなくても前月
-            exec("update code_mst set name = '' where code_sybt = '90' and code = 'v0580-yms'");
-            try
-            {
-                Assert.Equal(first.ToString("yyyyMMdd"), ((BaseForm)open("BASV0580")).getControl("syori_ymd_fr").Text);
-            }
-            finally
-            {
-                exec("update code_mst set name = '-1' where code_sybt = '90' and code = 'v0580-yms'");
-            }
+            Assert.Equal(first.ToString("yyyyMMdd"), ((BaseForm)openWithSetting("BASV0580", "v0580-yms", "")).getControl("syori_ymd_fr").Text);
         }
 
         [Fact]

@@ -42,15 +42,7 @@ namespace torrelio
             Assert.Equal(new ArrayList { day(-20).Substring(4, 2) + "/" + day(-20).Substring(6), day(-10).Substring(4, 2) + "/" + day(-10).Substring(6),
                 day(-5).Substring(4, 2) + "/" + day(-5).Substring(6) }, headers(form));
             // 日数の設定が数値でなくても30日前から
-            exec("update code_mst set name = 'x' where code_sybt = '90' and code = 'v0552-ymds'");
-            try
-            {
-                Assert.Equal(day(-30), ((BaseForm)open("BASV0582")).getControl("syori_ymd_fr").Text);
-            }
-            finally
-            {
-                exec("update code_mst set name = '-30' where code_sybt = '90' and code = 'v0552-ymds'");
-            }
+            Assert.Equal(day(-30), ((BaseForm)openWithSetting("BASV0582", "v0552-ymds", "x")).getControl("syori_ymd_fr").Text);
         }
 
         [Fact]

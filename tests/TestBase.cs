@@ -45,6 +45,28 @@ namespace torrelio
             return form;
         }
 
+        /// <summary>
+        /// 設定コード(種別90)を一時的に変えて画面を開きます
+        /// </summary>
+        public BaseSearchForm openWithSetting(string id, string code, string value)
+        {
+            Hashtable values = new Hashtable();
+            values["code"] = code;
+            values["name"] = value;
+            const string SQL = "update code_mst set name = @name where code_sybt = '90' and code = @code";
+            string saved = CodeUtil.getName("90", code);
+            DbUtil.selectList(SQL, values);
+            try
+            {
+                return open(id);
+            }
+            finally
+            {
+                values["name"] = saved;
+                DbUtil.selectList(SQL, values);
+            }
+        }
+
         public void Dispose()
         {
             foreach (Form form in opened)
