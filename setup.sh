@@ -11,9 +11,11 @@ if [ -n "$missing" ]; then
     apt-get update -qq
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $missing > /dev/null
 fi
+# 止めたばかりのサーバーがまだ残っている間は、その古いロックで起動に失敗するので、消えるまで待ちます。
+while ps -eo stat=,comm= | grep -qE '^Z.* (postgres|Xvfb)$'; do sleep 1; done
 service postgresql start > /dev/null
 until pg_isready -q -h localhost; do sleep 1; done
-pgrep -x Xvfb > /dev/null || (Xvfb :99 -screen 0 1280x1024x24 -noreset > /dev/null 2>&1 &)
+pgrep -x Xvfb > /dev/null || (rm -f /tmp/.X99-lock /tmp/.X11-unix/X99; Xvfb :99 -screen 0 1280x1024x24 -noreset > /dev/null 2>&1 &)
 until [ -e /tmp/.X11-unix/X99 ]; do sleep 1; done
 PGOPTIONS="-c client_min_messages=warning" su postgres -c "psql -q -v ON_ERROR_STOP=1" <<'SQL'
 drop database if exists basv with (force);
