@@ -134,7 +134,7 @@ namespace torrelio
 
         public void export()
         {
-            ExportUtil.outputExcel((BaseGrid)((BaseForm)thisForm).getControl("grdList"));
+            ExportUtil.outputExcel((BaseGrid)thisForm.getControl("grdList"));
         }
 
         public void report()
@@ -160,7 +160,7 @@ namespace torrelio
                     return;
                 }
 
-                cursorWait((System.Windows.Forms.Form)thisForm);
+                cursorWait(thisForm);
 
                 Hashtable reportParameter = new Hashtable();
                 reportParameter.Add("s_id", getSessionString("s_id"));
@@ -197,7 +197,7 @@ namespace torrelio
             {
                 // This runs on every exit from the try block, including the early returns and
                 // exceptions, so the cursor is always restored.
-                cursorNormal((System.Windows.Forms.Form)thisForm);
+                cursorNormal(thisForm);
             }
         }
     }

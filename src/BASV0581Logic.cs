@@ -94,7 +94,7 @@ namespace torrelio
             // otherwise as plain numbers in wider ones.
             string fmt = ("1".Equals(getFieldString("rdo_tani_man")) ? "f1" : "n");
             int width = ("1".Equals(getFieldString("rdo_tani_man")) ? 65 : 90);
-            BaseGrid grd = ((BaseGrid)((BaseForm)thisForm).getControl("grdList"));
+            BaseGrid grd = (BaseGrid)thisForm.getControl("grdList");
             string wkAsYm = getFieldString("taisyo_ym");
             // Twelve columns kon_01 to kon_12 are headed with consecutive months from the target
             // month, e.g. 202404 gives 2024/04 through 2025/03.
@@ -246,7 +246,7 @@ namespace torrelio
 
         public void export()
         {
-            ExportUtil.outputExcel((BaseGrid)((BaseForm)thisForm).getControl("grdList"));
+            ExportUtil.outputExcel((BaseGrid)thisForm.getControl("grdList"));
         }
 
         /// <summary>
@@ -258,8 +258,8 @@ namespace torrelio
         {
             try
             {
-                BaseGrid oList = ((BaseGrid)((BaseForm)thisForm).getControl("grdList"));
-                DataGridViewRow rowInfo = ((DataGridView)oList).Rows[e.RowIndex];
+                BaseGrid oList = (BaseGrid)thisForm.getControl("grdList");
+                DataGridViewRow rowInfo = oList.Rows[e.RowIndex];
                 // The group key joins code and name, so rows with the same code but a different
                 // name are not merged.
                 string prevKey = DbUtil.getDbString(rowInfo.Cells["sir_cd"].Value) + ":"
@@ -270,8 +270,8 @@ namespace torrelio
                 {
                     for (int i = e.RowIndex - 1; i >= 0; i--)
                     {
-                        string nowKey = DbUtil.getDbString(((DataGridView)oList).Rows[i].Cells["sir_cd"].Value) + ":"
-                            + DbUtil.getDbString(((DataGridView)oList).Rows[i].Cells["sir_nm"].Value);
+                        string nowKey = DbUtil.getDbString(oList.Rows[i].Cells["sir_cd"].Value) + ":"
+                            + DbUtil.getDbString(oList.Rows[i].Cells["sir_nm"].Value);
                         if (nowKey.Equals(prevKey))
                         {
                             yOffset = i;
@@ -285,7 +285,7 @@ namespace torrelio
                 }
                 // Like the other merged grid, the offset assumes uniform row height for the rows
                 // above in the group.
-                paintMerge(e, oList, ((DataGridView)oList).Rows[yOffset], (e.RowIndex - yOffset) * ((DataGridView)oList).RowTemplate.Height);
+                paintMerge(e, oList, oList.Rows[yOffset], (e.RowIndex - yOffset) * oList.RowTemplate.Height);
                 return true;
             }
             catch (Exception)
@@ -307,13 +307,13 @@ namespace torrelio
                     + DbUtil.getDbString(rowInfo.Cells["sir_nm"].Value);
 
             // 対象行の1行以降に+して行が同じか比較、異なるなら終了
-            for (int i = rowInfo.Index + 1; i < ((DataGridView)oList).RowCount; ++i)
+            for (int i = rowInfo.Index + 1; i < oList.RowCount; ++i)
             {
-                string nowKey = DbUtil.getDbString(((DataGridView)oList).Rows[i].Cells["sir_cd"].Value) + " "
-                    + DbUtil.getDbString(((DataGridView)oList).Rows[i].Cells["sir_nm"].Value);
+                string nowKey = DbUtil.getDbString(oList.Rows[i].Cells["sir_cd"].Value) + " "
+                    + DbUtil.getDbString(oList.Rows[i].Cells["sir_nm"].Value);
                 if (nowKey.Equals(prevKey))
                 {
-                    rect.Height += ((DataGridView)oList).Rows[i].Height;
+                    rect.Height += oList.Rows[i].Height;
                 }
                 else
                 {
@@ -325,7 +325,7 @@ namespace torrelio
             rect.Y -= 1;
 
             using (SolidBrush brush = new SolidBrush(e.CellStyle.BackColor))
-            using (Pen pen = new Pen(((DataGridView)oList).GridColor))
+            using (Pen pen = new Pen(oList.GridColor))
             {
                 e.Graphics.FillRectangle(brush, rect);
                 e.Graphics.DrawRectangle(pen, rect);
@@ -334,11 +334,11 @@ namespace torrelio
 
             TextFormatFlags flags = TextFormatFlags.Default;
 
-            if (((DataGridView)oList).Columns[e.ColumnIndex].DefaultCellStyle.Alignment == DataGridViewContentAlignment.MiddleRight)
+            if (oList.Columns[e.ColumnIndex].DefaultCellStyle.Alignment == DataGridViewContentAlignment.MiddleRight)
             {
                 flags = TextFormatFlags.Right;
             }
-            else if (((DataGridView)oList).Columns[e.ColumnIndex].DefaultCellStyle.Alignment == DataGridViewContentAlignment.MiddleCenter)
+            else if (oList.Columns[e.ColumnIndex].DefaultCellStyle.Alignment == DataGridViewContentAlignment.MiddleCenter)
             {
                 flags = TextFormatFlags.HorizontalCenter;
             }

@@ -130,7 +130,7 @@ namespace torrelio
                 {
                     // 数量に対して小数桁設定
                     string[] aryObj = { "nyuko_su", "zan_su" };
-                    BaseGrid grd = ((BaseGrid)((BaseForm)thisForm).getControl("grdList"));
+                    BaseGrid grd = (BaseGrid)thisForm.getControl("grdList");
                     foreach (string obj in aryObj)
                     {
                         grd.settingColType(obj, fmt);
@@ -173,7 +173,7 @@ namespace torrelio
 
         public void export()
         {
-            ExportUtil.outputExcel((BaseGrid)((BaseForm)thisForm).getControl("grdList"));
+            ExportUtil.outputExcel((BaseGrid)thisForm.getControl("grdList"));
         }
 
         /// <summary>
@@ -185,8 +185,8 @@ namespace torrelio
         {
             try
             {
-                BaseGrid oList = ((BaseGrid)((BaseForm)thisForm).getControl("grdList"));
-                DataGridViewRow rowInfo = ((DataGridView)oList).Rows[e.RowIndex];
+                BaseGrid oList = (BaseGrid)thisForm.getControl("grdList");
+                DataGridViewRow rowInfo = oList.Rows[e.RowIndex];
                 string prevKey = rowInfo.Cells["hin_cd"].Value.ToString();
                 // Walks upward while hin_cd matches to find the first row of the group; yOffset
                 // ends as that row's index.
@@ -196,7 +196,7 @@ namespace torrelio
                 {
                     for (int i = e.RowIndex - 1; i >= 0; i--)
                     {
-                        string nowKey = ((DataGridView)oList).Rows[i].Cells["hin_cd"].Value.ToString();
+                        string nowKey = oList.Rows[i].Cells["hin_cd"].Value.ToString();
                         if (nowKey.Equals(prevKey))
                         {
                             yOffset = i;
@@ -210,7 +210,7 @@ namespace torrelio
                 }
                 // The pixel offset assumes every row above in the group has RowTemplate.Height;
                 // rows of other heights would shift the merged rectangle.
-                paintMerge(e, oList, ((DataGridView)oList).Rows[yOffset], (e.RowIndex - yOffset) * ((DataGridView)oList).RowTemplate.Height);
+                paintMerge(e, oList, oList.Rows[yOffset], (e.RowIndex - yOffset) * oList.RowTemplate.Height);
                 return true;
             }
             catch (Exception)
@@ -233,14 +233,14 @@ namespace torrelio
             string prevKey = rowInfo.Cells["hin_cd"].Value.ToString();
 
             // 対象行の1行以降に+して行が同じか比較、異なるなら終了
-            for (int i = rowInfo.Index + 1; i < ((DataGridView)oList).RowCount; ++i)
+            for (int i = rowInfo.Index + 1; i < oList.RowCount; ++i)
             {
-                string nowKey = ((DataGridView)oList).Rows[i].Cells["hin_cd"].Value.ToString();
+                string nowKey = oList.Rows[i].Cells["hin_cd"].Value.ToString();
                 if (nowKey.Equals(prevKey))
                 {
                     // Extends the rectangle down over each following row with the same hin_cd; the
                     // loop stops at the first different key.
-                    rect.Height += ((DataGridView)oList).Rows[i].Height;
+                    rect.Height += oList.Rows[i].Height;
                 }
                 else
                 {
@@ -254,7 +254,7 @@ namespace torrelio
             rect.Y -= 1;
 
             using (SolidBrush brush = new SolidBrush(e.CellStyle.BackColor))
-            using (Pen pen = new Pen(((DataGridView)oList).GridColor))
+            using (Pen pen = new Pen(oList.GridColor))
             {
                 e.Graphics.FillRectangle(brush, rect);
                 e.Graphics.DrawRectangle(pen, rect);
@@ -262,11 +262,11 @@ namespace torrelio
 
             TextFormatFlags flags = TextFormatFlags.Default;
 
-            if (((DataGridView)oList).Columns[e.ColumnIndex].DefaultCellStyle.Alignment == DataGridViewContentAlignment.MiddleRight)
+            if (oList.Columns[e.ColumnIndex].DefaultCellStyle.Alignment == DataGridViewContentAlignment.MiddleRight)
             {
                 flags = TextFormatFlags.Right;
             }
-            else if (((DataGridView)oList).Columns[e.ColumnIndex].DefaultCellStyle.Alignment == DataGridViewContentAlignment.MiddleCenter)
+            else if (oList.Columns[e.ColumnIndex].DefaultCellStyle.Alignment == DataGridViewContentAlignment.MiddleCenter)
             {
                 flags = TextFormatFlags.HorizontalCenter;
             }
@@ -287,7 +287,7 @@ namespace torrelio
         /// </summary>
         private void createDayiFields()
         {
-            BaseGrid oList = ((BaseGrid)((BaseForm)thisForm).getControl("grdList"));
+            BaseGrid oList = (BaseGrid)thisForm.getControl("grdList");
             // Reset before removal so column names from the previous range never remain after a
             // rebuild.
             yoteiArray = new ArrayList();
@@ -298,7 +298,7 @@ namespace torrelio
                 foreach (Hashtable current in yoteiList)
                 {
                     string codeHdrId = current["syotei_ymd"].ToString();
-                    ((DataGridView)oList).Columns.Remove("yotei_" + codeHdrId);
+                    oList.Columns.Remove("yotei_" + codeHdrId);
                 }
                 yoteiList = null;
             }
@@ -335,7 +335,7 @@ namespace torrelio
                     addCol.DefaultCellStyle.Format = "0";
                 }
             
-                ((DataGridView)oList).Columns.Add(addCol);
+                oList.Columns.Add(addCol);
                 yoteiArray.Add("yotei_" + codeHdrId);
             }
         }
@@ -350,7 +350,7 @@ namespace torrelio
                 return;
             }
 
-            BaseGrid oList = ((BaseGrid)((BaseForm)thisForm).getControl("grdList"));
+            BaseGrid oList = (BaseGrid)thisForm.getControl("grdList");
             string key = "";
             Hashtable valMap = new Hashtable();
 
@@ -417,7 +417,7 @@ namespace torrelio
                 {
                     // 単価に対して小数桁設定
                     string[] aryObj = { "tanka" };
-                    BaseGrid grd = ((BaseGrid)((BaseForm)thisForm).getControl("grdList"));
+                    BaseGrid grd = (BaseGrid)thisForm.getControl("grdList");
                     foreach (string obj in aryObj)
                     {
                         grd.settingColType(obj, fmt);
