@@ -90,15 +90,11 @@ namespace torrelio
         {
             if ("sir_cd".Equals(procId))
             {
-                BaseSearchForm thisSearchForm = (BaseSearchForm)AssemblyUtil.createInstance("BASV8030");
-                Hashtable initValues = new Hashtable();
-                return thisSearchForm;
+                return (BaseSearchForm)AssemblyUtil.createInstance("BASV8030");
             }
             else if ("hin_cd".Equals(procId))
             {
-                BaseSearchForm thisSearchForm = (BaseSearchForm)AssemblyUtil.createInstance("BASV8010");
-                Hashtable initValues = new Hashtable();
-                return thisSearchForm;
+                return (BaseSearchForm)AssemblyUtil.createInstance("BASV8010");
             }
             return null;
         }
@@ -125,8 +121,7 @@ namespace torrelio
                 initValue.Add("dcat_cd", code.Substring(0, 2));
             else
                 initValue.Add("sir_cd", code);
-            BaseSearchForm thisSearchForm = null;
-            thisSearchForm = (BaseSearchForm)AssemblyUtil.createInstance("BASV0460");
+            BaseSearchForm thisSearchForm = (BaseSearchForm)AssemblyUtil.createInstance("BASV0460");
             thisSearchForm.initValues = initValue;
             thisSearchForm.SelectMode = false;
             showModal(thisSearchForm);

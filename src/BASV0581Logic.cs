@@ -176,17 +176,11 @@ namespace torrelio
             // 仕入先検索
             if (procId.Equals("sir_cd"))
             {
-                BaseSearchForm wk = (BaseSearchForm)AssemblyUtil.createInstance("BASV8030");
-                Hashtable wkMap = new Hashtable();
-
-                return wk;
+                return (BaseSearchForm)AssemblyUtil.createInstance("BASV8030");
             }
             if (procId.Equals("hin_cd"))
             {
-                BaseSearchForm wk = (BaseSearchForm)AssemblyUtil.createInstance("BASV8010");
-                Hashtable wkMap = new Hashtable();
-
-                return wk;
+                return (BaseSearchForm)AssemblyUtil.createInstance("BASV8010");
             }
 
             return null;
@@ -205,9 +199,8 @@ namespace torrelio
         /// </summary>
         public void showDetail()
         {
-            string[] objA = {"sir_cd"};
             // Empty when no row is selected, in which case no detail screen opens.
-            string rowValue = getListFieldSelectedValue("grdList", objA);
+            string rowValue = getListFieldSelectedValue("grdList", new string[] { "sir_cd" });
 
             // 明細表示なし
             if (string.IsNullOrEmpty(rowValue))
@@ -236,9 +229,8 @@ namespace torrelio
                 initMap.Add("sir_cd", rowValue);
             }
 
-            BaseSearchForm listForm = null;
             // 品目＋仕入先
-            listForm = (BaseSearchForm)AssemblyUtil.createInstance("BASV0460");
+            BaseSearchForm listForm = (BaseSearchForm)AssemblyUtil.createInstance("BASV0460");
             listForm.initValues = initMap;
             listForm.SelectMode = false;
             showModal(listForm);
