@@ -23,11 +23,11 @@ namespace torrelio
         protected override void initCustom()
         {
             createSession();
-            setGroupVisible("eig", "1".Equals(CodeUtil.getName("99", "sir-eig")));
+            setGroupVisible("eig", "1".Equals(CodeUtil.getName(ConstCls.CODESYBT_99, "sir-eig")));
             setFieldString("eig_cd", getSessionString("login_eig_cd"));
-            setFieldVisible("nk_cond_panel", !"1".Equals(CodeUtil.getName("99", "ntyp-v0580")));
-            setFieldVisible("rdo_hdcat", "1".Equals(CodeUtil.getName("99", "hdca-v0580")));
-            setFieldVisible("rdo_hmcat", "1".Equals(CodeUtil.getName("99", "hmca-v0580")));
+            setFieldVisible("nk_cond_panel", !"1".Equals(CodeUtil.getName(ConstCls.CODESYBT_99, "ntyp-v0580")));
+            setFieldVisible("rdo_hdcat", "1".Equals(CodeUtil.getName(ConstCls.CODESYBT_99, "hdca-v0580")));
+            setFieldVisible("rdo_hmcat", "1".Equals(CodeUtil.getName(ConstCls.CODESYBT_99, "hmca-v0580")));
             int ym = -1;
             if (!int.TryParse(CodeUtil.getName("90", "v0580-yms"), out ym))
                 ym = -1;
@@ -163,17 +163,17 @@ namespace torrelio
                 reportParameter.Add("syori_ymd_to", getFieldString("syori_ymd_to"));
                 reportParameter.Add("eig_cd", getFieldString("eig_cd"));
                 reportParameter.Add("sir_cat_cd", getFieldString("sir_cat_cd"));
-                reportParameter.Add("sir_cat_nm", CodeUtil.getName("45", getFieldString("sir_cat_cd")));
+                reportParameter.Add("sir_cat_nm", CodeUtil.getName(ConstCls.CODESYBT_45, getFieldString("sir_cat_cd")));
                 // The screen takes a single value for each filter, so the same value is passed as
                 // both the from and to bounds of each range the report expects.
                 reportParameter.Add("dcat_cd_fr", getFieldString("hin_dcat_cd"));
                 reportParameter.Add("dcat_cd_to", getFieldString("hin_dcat_cd"));
-                reportParameter.Add("dcat_nm_fr", CodeUtil.getName("14", getFieldString("hin_dcat_cd")));
-                reportParameter.Add("dcat_nm_to", CodeUtil.getName("14", getFieldString("hin_dcat_cd")));
+                reportParameter.Add("dcat_nm_fr", CodeUtil.getName(ConstCls.CODESYBT_14, getFieldString("hin_dcat_cd")));
+                reportParameter.Add("dcat_nm_to", CodeUtil.getName(ConstCls.CODESYBT_14, getFieldString("hin_dcat_cd")));
                 reportParameter.Add("cat_cd_fr", getFieldString("hin_cat_cd"));
                 reportParameter.Add("cat_cd_to", getFieldString("hin_cat_cd"));
-                reportParameter.Add("cat_nm_fr", CodeUtil.getName("05", getFieldString("hin_cat_cd")));
-                reportParameter.Add("cat_nm_to", CodeUtil.getName("05", getFieldString("hin_cat_cd")));
+                reportParameter.Add("cat_nm_fr", CodeUtil.getName(ConstCls.CODESYBT_05, getFieldString("hin_cat_cd")));
+                reportParameter.Add("cat_nm_to", CodeUtil.getName(ConstCls.CODESYBT_05, getFieldString("hin_cat_cd")));
                 reportParameter.Add("sir_cd_fr", getFieldString("sir_cd"));
                 reportParameter.Add("sir_cd_to", getFieldString("sir_cd"));
                 reportParameter.Add("hin_cd_fr", getFieldString("hin_cd"));
