@@ -17,7 +17,7 @@ namespace torrelio
         /// </summary>
         private ArrayList yoteiList = null;
         /// <summary>
-        /// Names of the dynamic columns added by the last createDayiFields call; searchYoteValue
+        /// Names of the dynamic columns added by the last createYoteiFields call; searchYoteiValue
         /// fills only these and isSyoteiColumn tests membership against them.
         /// </summary>
         private ArrayList yoteiArray = null;
@@ -77,9 +77,9 @@ namespace torrelio
             {
                 nowStt = stt;
                 nowEnd = end;
-                // Must run after nowStt and nowEnd are updated, because createDayiFields passes
+                // Must run after nowStt and nowEnd are updated, because createYoteiFields passes
                 // those fields to the script.
-                createDayiFields();
+                createYoteiFields();
             }
         }
 
@@ -167,7 +167,7 @@ namespace torrelio
             if ("yotei_value".Equals(paramAry[1]))
             {
                 // Dispatch reads paramAry[1], so callers must pass at least two elements.
-                searchYoteValue();
+                searchYoteiValue();
             }
         }
 
@@ -285,7 +285,7 @@ namespace torrelio
         /// <summary>
         /// GRIDフィールド生成
         /// </summary>
-        private void createDayiFields()
+        private void createYoteiFields()
         {
             BaseGrid oList = (BaseGrid)thisForm.getControl("grdList");
             // Reset before removal so column names from the previous range never remain after a
@@ -343,7 +343,7 @@ namespace torrelio
         /// <summary>
         /// 予定値取得
         /// </summary>
-        private void searchYoteValue()
+        private void searchYoteiValue()
         {
             if (yoteiList == null)
             {
@@ -355,8 +355,8 @@ namespace torrelio
             Hashtable valMap = new Hashtable();
 
             // 予定数量取得
-            ArrayList yoteres = selectScriptList("getYoteiValue");
-            foreach (Hashtable current in yoteres)
+            ArrayList yoteiValues = selectScriptList("getYoteiValue");
+            foreach (Hashtable current in yoteiValues)
             {
                 // Hashtable.Add throws on a duplicate key, so getYoteiValue must return each key
                 // once; keys take the form column name + "-" + hin_cd.
