@@ -351,11 +351,11 @@ namespace torrelio
         {
             try
             {
-                string brCd = ConstCls.CODESYBT_B9;
-                string pKind = getFieldString("report_kind");
+                string reportKind = ConstCls.CODESYBT_B9;
+                string reportId = getFieldString("report_kind");
 
                 // 帳票区分未設定時は何もしない
-                Hashtable reportCode = CodeUtil.getObject(brCd, pKind);
+                Hashtable reportCode = CodeUtil.getObject(reportKind, reportId);
 
                 // A null entry means no valid report kind is selected; focus returns to the combo
                 // and nothing is printed.
@@ -407,7 +407,7 @@ namespace torrelio
                 prm.Add("hin_cd_to", getFieldString("hin_cd"));
 
                 // 帳票実行処理
-                if (!ReportCaller.reportKanriNormal(brCd, pKind, prm, previewFl))
+                if (!ReportCaller.reportKanriNormal(reportKind, reportId, prm, previewFl))
                 {
                     return;
                 }
