@@ -27,7 +27,7 @@ namespace torrelio
             Assert.Equal("01", ((BaseForm)form).getControl("eig_cd").Text);
             Assert.True(((BaseForm)form).getControl("report").Visible);
             // 月数の設定がなくても前月
-            Assert.Equal(first.ToString("yyyyMMdd"), ((BaseForm)openWithSetting("BASV0580", "v0580-yms", "")).getControl("syori_ymd_fr").Text);
+            Assert.Equal(first.ToString("yyyyMMdd"), openWithSetting("BASV0580", "v0580-yms", "").getControl("syori_ymd_fr").Text);
         }
 
         [Fact]

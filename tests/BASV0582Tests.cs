@@ -42,7 +42,7 @@ namespace torrelio
             Assert.Equal(new ArrayList { day(-20).Substring(4, 2) + "/" + day(-20).Substring(6), day(-10).Substring(4, 2) + "/" + day(-10).Substring(6),
                 day(-5).Substring(4, 2) + "/" + day(-5).Substring(6) }, headers(form));
             // 日数の設定が数値でなくても30日前から
-            Assert.Equal(day(-30), ((BaseForm)openWithSetting("BASV0582", "v0552-ymds", "x")).getControl("syori_ymd_fr").Text);
+            Assert.Equal(day(-30), openWithSetting("BASV0582", "v0552-ymds", "x").getControl("syori_ymd_fr").Text);
         }
 
         [Fact]
